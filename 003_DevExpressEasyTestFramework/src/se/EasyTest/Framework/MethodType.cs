@@ -1,0 +1,9 @@
+namespace se.EasyTest.Framework{
+	/// <summary>
+	/// Methods the run adapter may call.
+	/// </summary>
+	public enum MethodType{
+		mtOpenModule, mtLogin, mtInputText, mtMainMenuItemClickSync,
+		mtClickObject, mtIsControlVisible
+	};
+}
