@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Text.RegularExpressions;
 namespace DevExpress.EasyTest.Framework {
-	using Logger;
 	public class TestAccessDatabase : TestDatabase {
 		string dbSourceLocation;
 		[XmlAttribute]

@@ -5,7 +5,6 @@ using System.ComponentModel.Design.Serialization;
 namespace DevExpress.EasyTest.Framework {
 	using System.Collections.Generic;
 	using System.Collections.Specialized;
-	using Logger;
 	[Serializable]
 	public class MainParameter {
 		protected string paramValue;
@@ -379,6 +378,7 @@ namespace DevExpress.EasyTest.Framework {
 			testParameters.ApplicationNames.Clear();
 			testParameters.ScriptsPath = scriptsPath;
 			testParameters.DatabasesToRestore.Clear();
+			testParameters.DatabasesToDrop.Clear();
 			int index = 0;
 			scriptLines.Clear();
 			LoadScript(scriptStream, null, aliasesComposer);
