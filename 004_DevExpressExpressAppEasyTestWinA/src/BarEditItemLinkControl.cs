@@ -2,16 +2,12 @@ using System;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Threading;
-using DevExpress.ExpressApp.Win.Layout;
-using DevExpress.ExpressApp.Win.Core;
 using DevExpress.EasyTest.Framework;
-using DevExpress.ExpressApp.Win.Templates;
 using DevExpress.ExpressApp;
 using DevExpress.XtraLayout;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Controls;
 using DevExpress.XtraTab;
 namespace DevExpress.ExpressApp.EasyTest.WinAdapter {

@@ -1,7 +1,6 @@
 using System;
 using DevExpress.ExpressApp;
 using DevExpress.XtraEditors;
-using DevExpress.ExpressApp.Actions;
 using System.Windows.Forms;
 using DevExpress.XtraVerticalGrid;
 using DevExpress.EasyTest.Framework;

@@ -96,7 +96,7 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
         private BaseEdit FindEditorInVerticalGrid(Form form, string name) {
             string[] tags = name.Split('.');
             string verticalGridName = tags[0];
-            VGridControl verticalGrid = InternalFindControl(form, new TagFindStrategy(GetTag(testTagTypes.testfield, verticalGridName))) as VGridControl;
+            VGridControl verticalGrid = InternalFindControl(form, new TagFindStrategy(GetTag(testTagTypes.Field, verticalGridName))) as VGridControl;
             if(verticalGrid != null) {
                 string rowName = name.Substring(verticalGridName.Length + 1);
                 foreach(BaseRow row in verticalGrid.Rows) {
@@ -144,7 +144,7 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             return result;
         }
         private static object FindBarItemLinkInSubBars(string name, BarItemLinkCollection barItemLinkCollection) {
-            BarItemFindStrategy strategy = new BarItemFindStrategy(name, GetTag(testTagTypes.testaction, name));
+            BarItemFindStrategy strategy = new BarItemFindStrategy(name, GetTag(testTagTypes.Action, name));
             ArrayList result = FindBarItemLinks(barItemLinkCollection, strategy);
             return CheckDuplicate(result, strategy);
         }
@@ -224,8 +224,8 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             switch(testTagType) {
                 // Order sets priority when names clash: bar items, then XtraTab pages, layout
                 // items, WinForms tab pages, buttons, and finally simple buttons.
-                case testTagTypes.testaction:
-                    result = FindBarItemLink(form, testTagTypes.testaction, Name);
+                case testTagTypes.Action:
+                    result = FindBarItemLink(form, testTagTypes.Action, Name);
                     if(result == null) {
                         result = InternalFindControl(form, new NameFindStrategy(typeof(XtraTabPage), Name));
                     }
@@ -242,19 +242,19 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
                         result = InternalFindControl(form, new NameFindStrategy(typeof(SimpleButton), Name));
                     }
                     break;
-                case testTagTypes.testtable:
+                case testTagTypes.Table:
                     // An empty name selects the only grid on the form; with several visible grids
                     // the duplicate check throws.
                     if(Name == "") {
                         result = InternalFindControl(form, new NameFindStrategy(typeof(GridControl), null));
                     }
                     break;
-                case testTagTypes.testfield:
+                case testTagTypes.Field:
                     if(Name.Contains(".")) {
                         result = FindEditorInVerticalGrid(form, Name);
                     }
                     break;
-                case testTagTypes.testmessage:
+                case testTagTypes.Message:
                     if(form is XtraMessageBoxForm) {
                         // The message text lives only in a private field, so it is read by
                         // reflection.
@@ -269,10 +269,10 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             }
             // Fields not found by tag may be bar items such as editors on toolbars, so these are
             // tried under the action tag and then the field tag.
-            if(result == null && testTagType == testTagTypes.testfield) {
-                result = FindBarItemLink(form, testTagTypes.testaction, Name);
+            if(result == null && testTagType == testTagTypes.Field) {
+                result = FindBarItemLink(form, testTagTypes.Action, Name);
                 if(result == null) {
-                    result = FindBarItemLink(form, testTagTypes.testfield, Name);
+                    result = FindBarItemLink(form, testTagTypes.Field, Name);
                 }
             }
             return result;

@@ -4,12 +4,10 @@ using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
 using DevExpress.XtraLayout;
-using DevExpress.XtraLayout.Utils;
 using DevExpress.EasyTest.Framework;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Controls;
 using DevExpress.XtraTab;
 namespace DevExpress.ExpressApp.EasyTest.WinAdapter
@@ -175,6 +173,14 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
         public override EasyTestException CreateDublicateException()
         {
             throw new Exception("The method or operation is not implemented.");
+        }
+        public override List<object> GetCompatibleControls(Control control)
+        {
+            List<object> res = base.GetCompatibleControls(control);
+            // A bar manager shows its bars in a dock control on the form it manages.
+            if (control is BarDockControl)
+                res.Add(((BarDockControl)control).Manager);
+            return res;
         }
         public BarManagerFindStrategy()
         {

@@ -1,5 +1,4 @@
 using DevExpress.XtraBars;
-using DevExpress.XtraEditors.Popup;
 using DevExpress.XtraEditors.Repository;
 namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
     /// <summary>

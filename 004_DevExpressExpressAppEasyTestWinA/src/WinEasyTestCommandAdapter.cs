@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.EasyTest.Framework;
+
+namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
+    /// <summary>
+    /// The command adapter inside the tested program, created there over remoting: it finds
+    /// controls on the program's open forms, the active one first, and drives them through the
+    /// wrappers.
+    /// </summary>
+    public class WinEasyTestCommandAdapter : BaseEasyTestCommandAdapter, IEasyTestCustomCommand {
+        public const string LogonActionName = "Log On";
+        private const int WaitTimeout = 30000;
+        private const int ControlWaitTimeout = 3000;
+        private delegate object FindHandler();
+
+        private static Form[] GetActiveForms() {
+            List<Form> forms = new List<Form>();
+            Form activeForm = Form.ActiveForm;
+            if(activeForm != null && activeForm.Visible) {
+                forms.Add(activeForm);
+            }
+            FormCollection openForms = Application.OpenForms;
+            for(int i = openForms.Count - 1; i >= 0; i--) {
+                Form form = openForms[i];
+                if(form.Visible && !forms.Contains(form)) {
+                    forms.Add(form);
+                }
+            }
+            return forms.ToArray();
+        }
+        private static object WaitFor(FindHandler find, int timeout) {
+            DateTime end = DateTime.Now.AddMilliseconds(timeout);
+            object result = find();
+            while(result == null && DateTime.Now < end) {
+                Thread.Sleep(100);
+                result = find();
+            }
+            return result;
+        }
+        private static bool IsLogonForm(Form form) {
+            return new ControlFinder(form).FindControl(testTagTypes.Action, LogonActionName) != null;
+        }
+        private static bool HasNewForm(Form[] formsBefore) {
+            foreach(Form form in GetActiveForms()) {
+                if(Array.IndexOf(formsBefore, form) == -1) {
+                    return true;
+                }
+            }
+            return false;
+        }
+        public object FindControl(testTagTypes tagType, string name) {
+            return new ControlFinder(GetActiveForms()).FindControl(tagType, name);
+        }
+        public override bool IsControlExists(testTagTypes testTagType, string name) {
+            return FindControl(testTagType, name) != null;
+        }
+        /// <summary>
+        /// Waits a moment for a control that an action is still opening.
+        /// </summary>
+        public override BaseControl CreateControl(testTagTypes testTagType, string name) {
+            object control = WaitFor(delegate { return FindControl(testTagType, name); }, ControlWaitTimeout);
+            if(control == null) {
+                throw new AdapterOperationException(string.Format("Cannot find the '{0}' control", name));
+            }
+            BaseControl result = BaseDXControl.CreateDXControl(control);
+            result.Name = name;
+            return result;
+        }
+        /// <summary>
+        /// The action runs on its own thread, and the command returns when it ends or when it
+        /// opens a form, such as a modal dialog that a later command handles.
+        /// </summary>
+        protected override void ExceptionableAct(BaseControl control, string parameterValue, string message) {
+            if(control == null || !control.Enabled) {
+                base.ExceptionableAct(control, parameterValue, message);
+            }
+            Form[] formsBefore = GetActiveForms();
+            Exception error = null;
+            Thread thread = new Thread(delegate() {
+                try {
+                    control.Act(parameterValue);
+                }
+                catch(Exception e) {
+                    error = e;
+                }
+            });
+            thread.Start();
+            DateTime end = DateTime.Now.AddMilliseconds(WaitTimeout);
+            while(!thread.Join(100)) {
+                if(HasNewForm(formsBefore) || DateTime.Now > end) {
+                    return;
+                }
+            }
+            if(error != null) {
+                throw error;
+            }
+        }
+        private object FindActionInTable(IGridControl grid, string actionName) {
+            if(grid is DXGridControl) {
+                ((DXGridControl)grid).ShowPopup();
+            }
+            return new ControlFinder(GetActiveForms()).FindActionInPopup(grid.GetWrappedControl(), actionName);
+        }
+        protected override bool IsActionVisibleInTable(string tableName, string actionName) {
+            return FindActionInTable((IGridControl)CreateControl(testTagTypes.Table, tableName), actionName) != null;
+        }
+        protected override bool IsActionAvailableInTable(string tableName, string actionName) {
+            object action = FindActionInTable((IGridControl)CreateControl(testTagTypes.Table, tableName), actionName);
+            return action != null && BaseDXControl.CreateDXControl(action).Enabled;
+        }
+        /// <summary>
+        /// No action name runs the table's default action, a double click on the cell.
+        /// </summary>
+        protected override void ExecuteActionInTable(ITableControl table, int rowIndex, int colIndex, string actionName) {
+            IGridControl grid = (IGridControl)table;
+            if(string.IsNullOrEmpty(actionName)) {
+                grid.DoubleClickToCell(rowIndex, colIndex);
+                return;
+            }
+            object action = FindActionInTable(grid, actionName);
+            ExceptionableAct(action == null ? null : BaseDXControl.CreateDXControl(action), null,
+                string.Format("It is impossible to perform operation: '{0}' in the table", actionName));
+        }
+        public void ExecuteCustomCommand(CustomCommand command) {
+            switch(command.Signature) {
+                case "CheckFieldIsAbsent":
+                    new CheckFieldIsAbsent(command.Parameters).Execute(this, null);
+                    break;
+                case "CheckTableSelection":
+                    new CheckTableSelectionCommand(command.Parameters).Execute(this, null);
+                    break;
+                case "SetTableSelection":
+                    new SetTableSelectionCommand(command.Parameters).Execute(this, null);
+                    break;
+                case "ExecuteEditorAction":
+                    IExecuteEditorActionCommand editor = CreateControl(testTagTypes.Field, command.Parameters.MainParameter.Value) as IExecuteEditorActionCommand;
+                    if(editor == null) {
+                        throw new AdapterOperationException(string.Format("The '{0}' field has no editor action", command.Parameters.MainParameter.Value));
+                    }
+                    editor.ExecuteAction();
+                    break;
+                default:
+                    throw new CommandException(command.Signature + ": Unknown command", command.StartPosition);
+            }
+        }
+        /// <summary>
+        /// Fills the logon form's fields, the server and database only when given, and confirms it.
+        /// </summary>
+        public void Login(string userID, string password, string server, string dbName) {
+            SetFieldValue("User Name", userID);
+            SetFieldValue("Password", password);
+            if(!string.IsNullOrEmpty(server)) {
+                SetFieldValue("Server", server);
+            }
+            if(!string.IsNullOrEmpty(dbName)) {
+                SetFieldValue("Database", dbName);
+            }
+            DoAction(LogonActionName, null);
+            WaitMainForm();
+        }
+        /// <summary>
+        /// Waits for the program's first form; true when it is the logon form.
+        /// </summary>
+        public bool WaitLogonForm() {
+            Form[] forms = (Form[])WaitFor(delegate { Form[] open = GetActiveForms(); return open.Length > 0 ? open : null; }, WaitTimeout);
+            return forms != null && Array.Exists(forms, IsLogonForm);
+        }
+        public bool WaitMainForm() {
+            return WaitFor(delegate { return Array.Find(GetActiveForms(), delegate(Form form) { return !IsLogonForm(form); }); }, WaitTimeout) != null;
+        }
+        /// <summary>
+        /// A JPEG picture of the active form.
+        /// </summary>
+        public Stream GetActiveFormImageStream() {
+            Form form = GetActiveForms()[0];
+            MemoryStream stream = new MemoryStream();
+            form.Invoke(new MethodInvoker(delegate {
+                using(Bitmap bitmap = new Bitmap(form.Width, form.Height)) {
+                    form.DrawToBitmap(bitmap, new Rectangle(Point.Empty, form.Size));
+                    bitmap.Save(stream, ImageFormat.Jpeg);
+                }
+            }));
+            stream.Position = 0;
+            return stream;
+        }
+        /// <summary>
+        /// This adapter lives in the program it tests, which is already running.
+        /// </summary>
+        public override void RunApplication(TestApplication testApplication) {
+        }
+    }
+}
