@@ -303,6 +303,7 @@ namespace DevExpress.EasyTest.Framework {
 		static ScriptParser() {
 			commandCreators = new System.Collections.ArrayList();
 			parameterCommandCreators = new System.Collections.ArrayList();
+			commandCreators.Add(new OpenModuleCommandCreator());
 			commandCreators.Add(new ActionCommandCreator());
 			commandCreators.Add(new FillFormCommandCreator());
 			commandCreators.Add(new CheckFieldValuesCommandCreator());

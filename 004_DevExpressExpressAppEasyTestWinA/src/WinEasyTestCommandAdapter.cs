@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DevExpress.EasyTest.Framework;
@@ -18,6 +19,7 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
         private const int WaitTimeout = 30000;
         private const int ControlWaitTimeout = 3000;
         private delegate object FindHandler();
+        private static ActionRunTimeInfos runningActions = new ActionRunTimeInfos();
 
         private static Form[] GetActiveForms() {
             List<Form> forms = new List<Form>();
@@ -54,6 +56,32 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             }
             return false;
         }
+        /// <summary>
+        /// Mono's Control.Invoke wraps what the UI thread throws in a TargetInvocationException;
+        /// the commands expect the exception itself, as Windows hands it on.
+        /// </summary>
+        private static Exception Unwrap(Exception exception) {
+            while(exception is TargetInvocationException && exception.InnerException != null) {
+                exception = exception.InnerException;
+            }
+            return exception;
+        }
+        public override void SetFieldValue(string fieldName, string fieldValue) {
+            try {
+                base.SetFieldValue(fieldName, fieldValue);
+            }
+            catch(TargetInvocationException e) {
+                throw Unwrap(e);
+            }
+        }
+        public override void SelectRecord(string tableName, string[] columnCaptions, string[] cellValues, string actionName, bool execDefaultAction) {
+            try {
+                base.SelectRecord(tableName, columnCaptions, cellValues, actionName, execDefaultAction);
+            }
+            catch(TargetInvocationException e) {
+                throw Unwrap(e);
+            }
+        }
         public object FindControl(testTagTypes tagType, string name) {
             return new ControlFinder(GetActiveForms()).FindControl(tagType, name);
         }
@@ -74,7 +102,8 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
         }
         /// <summary>
         /// The action runs on its own thread, and the command returns when it ends or when it
-        /// opens a form, such as a modal dialog that a later command handles.
+        /// opens a form, such as a modal dialog that a later command handles. An action whose form
+        /// a later action closes goes on from there, and that later action waits for it.
         /// </summary>
         protected override void ExceptionableAct(BaseControl control, string parameterValue, string message) {
             if(control == null || !control.Enabled) {
@@ -93,12 +122,33 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             thread.Start();
             DateTime end = DateTime.Now.AddMilliseconds(WaitTimeout);
             while(!thread.Join(100)) {
-                if(HasNewForm(formsBefore) || DateTime.Now > end) {
+                Form newForm = Array.Find(GetActiveForms(), delegate(Form form) { return Array.IndexOf(formsBefore, form) == -1; });
+                if(newForm != null) {
+                    runningActions.Add(new ActionRunTimeInfo(thread, newForm, formsBefore.Length > 0 ? formsBefore[0] : null));
+                    return;
+                }
+                if(DateTime.Now > end) {
                     return;
                 }
             }
+            WaitForActionsOfClosedForms();
             if(error != null) {
-                throw error;
+                throw Unwrap(error);
+            }
+        }
+        private static void WaitForActionsOfClosedForms() {
+            for(int i = runningActions.Count - 1; i >= 0; i--) {
+                ActionRunTimeInfo info = runningActions[i];
+                DateTime end = DateTime.Now.AddSeconds(1);
+                while(info.Thread.IsAlive && info.ActiveForm.Visible && DateTime.Now < end) {
+                    Thread.Sleep(50);
+                }
+                if(!info.ActiveForm.Visible) {
+                    info.Thread.Join(WaitTimeout);
+                }
+                if(!info.Thread.IsAlive) {
+                    runningActions.RemoveAt(i);
+                }
             }
         }
         private object FindActionInTable(IGridControl grid, string actionName) {
