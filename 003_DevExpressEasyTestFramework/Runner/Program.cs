@@ -19,11 +19,12 @@ namespace DevExpress.EasyTest.Runner {
                 options = Options.LoadOptions(stream, args.Length > 2 ? args[2] : null);
             }
             TestExecutor executor = new TestExecutor(options);
-            if(Directory.Exists(args[1])) {
-                executor.RunBatch(args[1]);
+            string scripts = Path.GetFullPath(args[1]);
+            if(Directory.Exists(scripts)) {
+                executor.RunBatch(scripts);
             }
             else {
-                executor.RunTest(args[1]);
+                executor.RunTest(scripts);
             }
             Console.WriteLine("Log: {0}", Path.GetFullPath(Logger.FileName));
             return Logger.NotPassedCount == 0 ? 0 : 1;

@@ -98,10 +98,14 @@ namespace DevExpress.EasyTest.Framework {
                     name += "_" + currentApplication.GetAttribute("Name");
                 }
                 string fileName = Path.GetFullPath(name + "_View." + extension);
-                using(FileStream file = File.Create(fileName)) {
-                    stream.Position = 0;
-                    stream.CopyTo(file);
+                // A stream of the tested program is read through remoting, so it is copied whole
+                // rather than handed a local stream to write to.
+                MemoryStream memoryStream = stream as MemoryStream;
+                if(memoryStream == null) {
+                    memoryStream = new MemoryStream();
+                    stream.CopyTo(memoryStream);
                 }
+                File.WriteAllBytes(fileName, memoryStream.ToArray());
                 Append(Current, "ApplicationView", null).SetAttribute("File", fileName);
                 Console.WriteLine("  Application view saved to {0}", fileName);
             }

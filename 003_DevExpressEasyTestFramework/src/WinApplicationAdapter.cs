@@ -50,8 +50,8 @@ namespace DevExpress.EasyTest.Framework{
             get { return testApplication; }
         }
 		protected virtual void InternalRun(string appName, string arguments) {
-            // Quoted so paths with spaces start.
-            mainProcess.StartInfo.FileName = '"' + appName + '"';
+            // Quoted so paths with spaces start on Windows; Mono takes the full path unquoted.
+            mainProcess.StartInfo.FileName = Environment.OSVersion.Platform == PlatformID.Win32NT ? '"' + appName + '"' : Path.GetFullPath(appName);
             mainProcess.StartInfo.Arguments = arguments;
             mainProcess.StartInfo.UseShellExecute = false;
             // Working directory is set only for rooted paths.

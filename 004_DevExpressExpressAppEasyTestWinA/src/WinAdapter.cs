@@ -35,6 +35,9 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             // Waits until the started process is idle for input before connecting and waiting for
             // windows.
             mainProcess.WaitForInputIdle();
+            // Under Mono WaitForInputIdle returns at once, so wait, within a bound, until the
+            // program listens on its port.
+            WaitForPort(int.Parse(TestApplication.GetParamValue("CommunicationPort")), DateTime.Now.AddSeconds(30));
             // Built with no port, so this channel only makes outgoing calls and does not listen.
             TcpChannel channel = new TcpChannel();
             BaseRemotingRegistration.RegisterChannel(channel);
@@ -42,6 +45,33 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             if(!WinEasyTestCommandAdapter.WaitLogonForm()) {
                 // The main form is awaited only when no logon form appeared.
                 WinEasyTestCommandAdapter.WaitMainForm();
+            }
+        }
+        private static void WaitForPort(int port, DateTime deadline) {
+            while(true) {
+                try {
+                    new System.Net.Sockets.TcpClient("localhost", port).Close();
+                    return;
+                }
+                catch(System.Net.Sockets.SocketException) {
+                    if(DateTime.Now > deadline) throw;
+                    System.Threading.Thread.Sleep(200);
+                }
+            }
+        }
+        /// <summary>
+        /// Under Mono the program's process is named after mono, not after its file, so the
+        /// process started here is closed as well.
+        /// </summary>
+        public override void KillApplication(TestApplication testApplication) {
+            base.KillApplication(testApplication);
+            try {
+                if(!mainProcess.HasExited) {
+                    mainProcess.Kill();
+                    mainProcess.WaitForExit(10000);
+                }
+            }
+            catch(InvalidOperationException) {
             }
         }
         public string ApplicationViewExtension(){

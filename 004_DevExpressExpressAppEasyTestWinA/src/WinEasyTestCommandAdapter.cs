@@ -82,6 +82,15 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
                 throw Unwrap(e);
             }
         }
+        /// <summary>
+        /// After the logon action the main form is awaited, as Login does.
+        /// </summary>
+        public override void DoAction(string actionName, string parameter) {
+            base.DoAction(actionName, parameter);
+            if(actionName == LogonActionName) {
+                WaitMainForm();
+            }
+        }
         public object FindControl(testTagTypes tagType, string name) {
             return new ControlFinder(GetActiveForms()).FindControl(tagType, name);
         }
@@ -200,7 +209,8 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             }
         }
         /// <summary>
-        /// Fills the logon form's fields, the server and database only when given, and confirms it.
+        /// Fills the logon form's fields, the server and database only when given, and confirms it;
+        /// DoAction then waits for the main form.
         /// </summary>
         public void Login(string userID, string password, string server, string dbName) {
             SetFieldValue("User Name", userID);
@@ -212,7 +222,6 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
                 SetFieldValue("Database", dbName);
             }
             DoAction(LogonActionName, null);
-            WaitMainForm();
         }
         /// <summary>
         /// Waits for the program's first form; true when it is the logon form.
@@ -225,14 +234,19 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             return WaitFor(delegate { return Array.Find(GetActiveForms(), delegate(Form form) { return !IsLogonForm(form); }); }, WaitTimeout) != null;
         }
         /// <summary>
-        /// A JPEG picture of the active form.
+        /// A JPEG picture of the active form, as it shows on the screen.
         /// </summary>
         public Stream GetActiveFormImageStream() {
             Form form = GetActiveForms()[0];
             MemoryStream stream = new MemoryStream();
             form.Invoke(new MethodInvoker(delegate {
-                using(Bitmap bitmap = new Bitmap(form.Width, form.Height)) {
-                    form.DrawToBitmap(bitmap, new Rectangle(Point.Empty, form.Size));
+                form.Refresh();
+                Application.DoEvents();
+                Rectangle bounds = form.RectangleToScreen(form.ClientRectangle);
+                using(Bitmap bitmap = new Bitmap(bounds.Width, bounds.Height)) {
+                    using(Graphics graphics = Graphics.FromImage(bitmap)) {
+                        graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
+                    }
                     bitmap.Save(stream, ImageFormat.Jpeg);
                 }
             }));
