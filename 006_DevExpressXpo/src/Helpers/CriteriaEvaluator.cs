@@ -11,8 +11,11 @@ namespace DevExpress.Xpo.Helpers {
 		private CriteriaEvaluator(object theObject) {
 			this.theObject = theObject;
 		}
+		public static object Evaluate(object theObject, CriteriaOperator criteria) {
+			return new CriteriaEvaluator(theObject).Evaluate(criteria);
+		}
 		public static bool Fit(object theObject, CriteriaOperator criteria) {
-			return ReferenceEquals(criteria, null) || true.Equals(criteria.Accept(new CriteriaEvaluator(theObject)));
+			return ReferenceEquals(criteria, null) || true.Equals(Evaluate(theObject, criteria));
 		}
 		private object Evaluate(CriteriaOperator op) {
 			return ReferenceEquals(op, null) ? null : op.Accept(this);

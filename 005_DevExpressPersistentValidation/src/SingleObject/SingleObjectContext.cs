@@ -1,0 +1,33 @@
+namespace DevExpress.Persistent.Validation.SingleObject {
+    using System;
+    /// <summary>
+    /// A context that accepts the targets of its object type.
+    /// </summary>
+    public class SingleObjectContext : ValidationContext {
+        private Type objectType;
+        public SingleObjectContext(string id, Type objectType) : base(id) {
+            this.objectType = objectType;
+        }
+        public Type ObjectType {
+            get { return objectType; }
+        }
+        public override bool IsAcceptableTarget(object target) {
+            return objectType.IsInstanceOfType(target);
+        }
+    }
+    public enum ValueComparisonType {
+        Equals,
+        NotEquals,
+        GreaterThan,
+        GreaterThanOrEqual,
+        LessThan,
+        LessThanOrEqual
+    }
+    public enum StringComparisonType {
+        Equals,
+        NotEquals,
+        Contains,
+        StartsWith,
+        EndsWith
+    }
+}
