@@ -1,7 +1,6 @@
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Reports;
-using DevExpress.ExpressApp.Reports.Win;
 using DevExpress.ExpressApp.SystemModule;
 
 namespace Credit.Win {

@@ -64,6 +64,8 @@ namespace Validation.Tests {
             Account bad = new Account(session) { Limit = 5000, Name = "A very long name" };
             RuleSet rules = new RuleSet();
             rules.AddSource(new AttributeSource());
+            rules.Add(new RuleRequiredField("Owner.Name", typeof(Owner).GetProperty("Name"), "Save"));
+            Assert.False(rules.IsValid(new Owner(session), "Save"));
             List<string> queried = new List<string>();
             List<bool> completed = new List<bool>();
             rules.QueryRules += (s, e) => queried.Add(e.ContextIDs);

@@ -14,6 +14,14 @@ namespace DevExpress.Persistent.Validation.SingleObject {
         public override bool IsAcceptableTarget(object target) {
             return objectType.IsInstanceOfType(target);
         }
+        /// <summary>
+        /// Contexts of one ID for different object types stay apart, so a rule meets only the
+        /// targets of its own type.
+        /// </summary>
+        public override bool Equals(ValidationContext other) {
+            SingleObjectContext context = other as SingleObjectContext;
+            return base.Equals(other) && (context == null || context.objectType == objectType);
+        }
     }
     public enum ValueComparisonType {
         Equals,
