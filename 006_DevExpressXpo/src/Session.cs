@@ -58,9 +58,6 @@ namespace DevExpress.Xpo {
 		public NestedUnitOfWork(Session parent) : base(parent.Dictionary) {
 			this.parent = parent;
 		}
-		public Session Parent {
-			get { return parent; }
-		}
 		/// <summary>
 		/// The object of the parent session that an object of this unit stands for; one made here
 		/// gets a new counterpart there.

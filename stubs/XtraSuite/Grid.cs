@@ -95,7 +95,6 @@ namespace DevExpress.XtraGrid.Views.Grid {
         }
         public GridColumnCollection Columns { get { return columns; } }
         public GridColumn FocusedColumn { get; set; }
-        public bool GroupsExpanded { get; private set; }
         private IList Rows { get { return GridControl.DataSource as IList ?? new object[0]; } }
         public int DataRowCount { get { return Rows.Count; } }
         public int FocusedRowHandle {
@@ -141,7 +140,10 @@ namespace DevExpress.XtraGrid.Views.Grid {
             selectedRows.Clear();
             GridControl.Invalidate();
         }
-        public void ExpandAllGroups() { GroupsExpanded = true; }
+        /// <summary>
+        /// Rows are always shown, grouped or not, so there is nothing to expand.
+        /// </summary>
+        public void ExpandAllGroups() { }
         public void LayoutChanged() { GridControl.Invalidate(); }
         public void MakeRowVisible(int rowHandle, bool invalidate) {
             if(invalidate) GridControl.Invalidate();

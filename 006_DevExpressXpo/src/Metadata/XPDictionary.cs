@@ -77,12 +77,6 @@ namespace DevExpress.Xpo.Metadata {
 				return null;
 			}
 		}
-		public XPMemberInfo FindMember(string name) {
-			foreach(XPMemberInfo member in PersistentProperties)
-				if(member.Name == name)
-					return member;
-			return null;
-		}
 	}
 	/// <summary>
 	/// Class info read from a type by reflection; it registers itself with its dictionary.
