@@ -52,7 +52,7 @@ namespace DevExpress.EasyTest.Framework {
         }
     }
     /// <summary>
-    /// Selects the rows that match the given cells, and only them.
+    /// Clears the table's selection, then selects, for each Row line, the first row that matches it.
     /// </summary>
     public class SelectRowsCommand : BaseTableCommand {
         protected override void OnExecuting() {

@@ -48,14 +48,6 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
         private static bool IsLogonForm(Form form) {
             return new ControlFinder(form).FindControl(testTagTypes.Action, LogonActionName) != null;
         }
-        private static bool HasNewForm(Form[] formsBefore) {
-            foreach(Form form in GetActiveForms()) {
-                if(Array.IndexOf(formsBefore, form) == -1) {
-                    return true;
-                }
-            }
-            return false;
-        }
         /// <summary>
         /// Mono's Control.Invoke wraps what the UI thread throws in a TargetInvocationException;
         /// the commands expect the exception itself, as Windows hands it on.
@@ -65,6 +57,19 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
                 exception = exception.InnerException;
             }
             return exception;
+        }
+        /// <summary>
+        /// Mono runs Invoke on a control without a window handle on the calling thread, where
+        /// Windows goes to the thread of its nearest parent with one: the handle is made there first.
+        /// </summary>
+        private static void CreateHandle(Control control) {
+            Control owner = control;
+            while(owner != null && !owner.IsHandleCreated) {
+                owner = owner.Parent;
+            }
+            if(owner != null && owner != control) {
+                owner.Invoke(new MethodInvoker(delegate { IntPtr handle = control.Handle; }));
+            }
         }
         public override void SetFieldValue(string fieldName, string fieldValue) {
             try {
@@ -105,6 +110,7 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
             if(control == null) {
                 throw new AdapterOperationException(string.Format("Cannot find the '{0}' control", name));
             }
+            CreateHandle(control as Control);
             BaseControl result = BaseDXControl.CreateDXControl(control);
             result.Name = name;
             return result;

@@ -13,8 +13,11 @@
  Status = Module: Customers
 !Action Navigation(Reports)
 *Action Notes
+*FillForm
+ Notes = Fragile
 *CheckFieldValues
  Status = Tab: Notes
+ Notes = Fragile
 *Action General
 *Action Phones
 *CheckFieldValues

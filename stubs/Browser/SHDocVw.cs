@@ -16,7 +16,6 @@ namespace SHDocVw {
         public event DWebBrowserEvents2_DownloadBeginEventHandler DownloadBegin;
         public event DWebBrowserEvents2_DownloadCompleteEventHandler DownloadComplete;
         public event DWebBrowserEvents2_DocumentCompleteEventHandler DocumentComplete;
-        public string LocationURL;
         public int HWND { get { return 0; } }
         public bool Busy { get { return false; } }
         public object Document { get { return null; } }
@@ -27,7 +26,6 @@ namespace SHDocVw {
             object url = URL;
             if(BeforeNavigate2 != null) BeforeNavigate2(this, ref url, ref Flags, ref TargetFrameName, ref PostData, ref Headers, ref cancel);
             if(cancel) return;
-            LocationURL = URL;
             if(DownloadBegin != null) DownloadBegin();
             if(DownloadComplete != null) DownloadComplete();
             if(DocumentComplete != null) DocumentComplete(this, ref url);

@@ -8,11 +8,10 @@ namespace DevExpress.ExpressApp.Win.Editors {
     public class LookupEdit : ButtonEdit {
         public IList DataSource { get; set; }
         public string DisplayMember { get; set; }
-        public bool IsPopupOpen { get; private set; }
         private string GetDisplayText(object item) {
             return Convert.ToString(string.IsNullOrEmpty(DisplayMember) ? item : TypeDescriptor.GetProperties(item)[DisplayMember].GetValue(item));
         }
-        public void ShowPopup() { IsPopupOpen = true; }
+        public void ShowPopup() { }
         public void SetEditValueByDisplayValue(string text) {
             foreach(object item in DataSource) {
                 if(GetDisplayText(item) == text) {

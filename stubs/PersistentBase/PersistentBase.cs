@@ -32,11 +32,7 @@ namespace DevExpress.Persistent.BaseImpl {
         [Key]
         public Guid Oid { get; set; }
     }
-    [DefaultProperty("FullName")]
     public class Person : BaseObject {
         public Person(Session session) : base(session) { }
-        public string FirstName { get; set; }
-        public string LastName { get; set; }
-        public string FullName { get { return (FirstName + " " + LastName).Trim(); } }
     }
 }

@@ -122,13 +122,11 @@ namespace DevExpress.XtraBars {
     public class Bar {
         public Bar(BarManager manager, string barName) {
             Manager = manager;
-            BarName = barName;
             ItemLinks = new BarItemLinkCollection();
             BarControl = new CustomLinksControl(this);
             manager.AddBar(this);
         }
         public BarManager Manager { get; private set; }
-        public string BarName { get; private set; }
         public BarItemLinkCollection ItemLinks { get; private set; }
         internal CustomLinksControl BarControl { get; private set; }
     }

@@ -191,15 +191,13 @@ namespace DevExpress.XtraEditors {
         public new RepositoryItemComboBox Properties { get { return (RepositoryItemComboBox)properties; } }
     }
     public class LookUpEdit : ButtonEdit {
-        public bool IsPopupOpen { get; private set; }
         protected override RepositoryItem CreateProperties() { return new RepositoryItemLookUpEdit(); }
         public new RepositoryItemLookUpEdit Properties { get { return (RepositoryItemLookUpEdit)properties; } }
         protected override object ParseText(string text) { return Properties.GetKeyValueByDisplayText(text); }
         public void ShowPopup() {
             Properties.LoadData();
-            IsPopupOpen = true;
         }
-        public void CancelPopup() { IsPopupOpen = false; }
+        public void CancelPopup() { }
     }
     public class CheckEdit : BaseEdit {
         public CheckEdit() { EditValue = false; }

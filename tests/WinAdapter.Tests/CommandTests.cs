@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.EasyTest.Framework;
 using Xunit;
@@ -19,13 +20,13 @@ namespace WinAdapter.Tests {
         [Fact]
         public void ActionsDriveBarsNavBarTabsLayoutAndButtons() {
             using(AppUnderTest app = new AppUnderTest()) {
-                app.Run("*Action Save\n*CheckFieldValues\n Status = Saved\n*CheckActionsHint\n Save = Save the order\n" +
+                Assert.True(Task.Run(() => app.Run("*Action Save\n*CheckFieldValues\n Status = Saved\n*CheckActionsHint\n Save = Save the order\n" +
                     "*Action Navigation(Customers)\n*CheckFieldValues\n Status = Module: Customers\n" +
-                    "*Action Notes\n*CheckFieldValues\n Status = Tab: Notes\n*Action General\n" +
+                    "*Action Notes\n*FillForm\n Notes = Fragile\n*CheckFieldValues\n Status = Tab: Notes\n Notes = Fragile\n*Action General\n" +
                     "*Action Phones\n*CheckFieldValues\n Status = Contacts: Phones\n" +
                     "*Action Find(Ann)\n*CheckFieldValues\n Status = Find: Ann\n Find = Ann\n" +
                     "*Action Clear\n*CheckFieldValues\n Status = ''\n" +
-                    "*ActionAvailable Save\n!ActionAvailable Archive\n!ActionVisible Refresh\n*FieldVisible Customer\n!FieldVisible Secret\n");
+                    "*ActionAvailable Save\n!ActionAvailable Archive\n!ActionVisible Refresh\n*FieldVisible Customer\n!FieldVisible Secret\n")).Wait(30000), "The actions hang");
                 Assert.Throws<CommandException>(() => app.Run("*Action Archive\n"));
                 Assert.Equal("Action Navigation(Reports): The action 'Navigation' parameter 'Reports' is disabled",
                     "Action Navigation(Reports): " + Assert.Throws<CommandException>(() => app.Run("*Action Navigation(Reports)\n")).Message);
