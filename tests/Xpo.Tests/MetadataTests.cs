@@ -83,6 +83,8 @@ namespace Xpo.Tests {
             nested.CommitChanges();
             Assert.Equal("Bob", ((Customer)counterpart).Name);
             Assert.Equal(7, ((Order)parent.GetObjects(typeof(Order), result)[0]).Amount);
+            Assert.Single(parent.GetObjects(typeof(Order), CriteriaOperator.Parse("[Amount] > 6.6 And [Amount] < 7.4")));
+            Assert.Empty(parent.GetObjects(typeof(Order), CriteriaOperator.Parse("[Amount] = 7.4")));
         }
 
         [Fact]

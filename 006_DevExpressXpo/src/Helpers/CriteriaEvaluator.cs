@@ -3,8 +3,8 @@ using DevExpress.Data.Filtering;
 
 namespace DevExpress.Xpo.Helpers {
 	/// <summary>
-	/// Evaluates criteria over one object: property paths read its members, constants compare
-	/// after conversion to the member's type.
+	/// Evaluates criteria over one object: property paths read its members, numbers compare by
+	/// their value, other constants after conversion to the member's type.
 	/// </summary>
 	public class CriteriaEvaluator : IClientCriteriaVisitor {
 		private readonly object theObject;
@@ -20,6 +20,10 @@ namespace DevExpress.Xpo.Helpers {
 		private object Evaluate(CriteriaOperator op) {
 			return ReferenceEquals(op, null) ? null : op.Accept(this);
 		}
+		private static bool IsNumber(object value) {
+			TypeCode code = Convert.GetTypeCode(value);
+			return code >= TypeCode.SByte && code <= TypeCode.Decimal;
+		}
 		private static int Compare(object left, object right) {
 			if(left == null || right == null)
 				return left == null && right == null ? 0 : left == null ? -1 : 1;
@@ -28,6 +32,8 @@ namespace DevExpress.Xpo.Helpers {
 					right = new Guid(right.ToString());
 				else if(right is Guid)
 					left = new Guid(left.ToString());
+				else if(IsNumber(left) && IsNumber(right))
+					return Convert.ToDecimal(left).CompareTo(Convert.ToDecimal(right));
 				else if(left is IConvertible && right is IConvertible)
 					right = Convert.ChangeType(right, left.GetType());
 			}
