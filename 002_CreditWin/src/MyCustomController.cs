@@ -20,8 +20,8 @@ namespace Credit.Win {
         private void standard_Activating(object sender, ViewControllerActivatingEventArgs e) {
             if (!e.Cancel && standardPreviewReportController != null) {
                 // Cancels the default open action only for root list views of ReportData or its
-                // base types, so opening an item never shows the editing form.
-                e.Cancel = e.View.ObjectType.IsAssignableFrom(typeof(ReportData)) && e.View.IsRoot && e.View is ListView;
+                // descendants, so opening an item never shows the editing form.
+                e.Cancel = typeof(ReportData).IsAssignableFrom(e.View.ObjectType) && e.View.IsRoot && e.View is ListView;
             }
         }
         protected override void OnActivated() {

@@ -89,9 +89,9 @@ namespace DevExpress.EasyTest.Framework {
 			return paramValue;
 		}
 		internal string FindParamValue(string name) {
-			if(attributes == null && additionalAttributes != null) {
+			if(attributes == null) {
 				attributes = new StringDictionary();
-				foreach(System.Xml.XmlAttribute attribute in additionalAttributes) {
+				foreach(System.Xml.XmlAttribute attribute in additionalAttributes ?? new System.Xml.XmlAttribute[0]) {
 					attributes[attribute.Name.ToLower()] = attribute.Value;
 				}
 			}
@@ -230,13 +230,16 @@ namespace DevExpress.EasyTest.Framework {
 		}
 		public Stream ReplaceAliases(Stream optionsStream) {
 			optionsStream.Position = 0; 
-			string str = new StreamReader(optionsStream, System.Text.Encoding.Default).ReadToEnd();
+			StreamReader reader = new StreamReader(optionsStream, System.Text.Encoding.Default);
+			string str = reader.ReadToEnd();
 			RemoveAliases(aliases, profileName);
 			foreach(TestAlias alias in aliases) {
 				str = str.Replace(@"[" + alias.Name + "]", alias.Value.Replace("\"", "&quot;"));
 			}
 			MemoryStream stream = new MemoryStream();
-			StreamWriter writer = new StreamWriter(stream, System.Text.Encoding.Default);
+			// Written back in the encoding it was read in, so an options document that the composer
+			// serialized as UTF-8 stays UTF-8.
+			StreamWriter writer = new StreamWriter(stream, reader.CurrentEncoding);
 			writer.Write(str);
 			writer.Flush();
 			stream.Position = 0;
@@ -294,7 +297,11 @@ namespace DevExpress.EasyTest.Framework {
 				}
 			}
 			MemoryStream stream = new MemoryStream();
-			serializer.Serialize(stream, options);
+			serializer.Serialize(new StreamWriter(stream, System.Text.Encoding.UTF8), options);
+			// The values go into XML attributes, so their markup characters are escaped.
+			foreach(TestAlias alias in alases) {
+				alias.Value = System.Security.SecurityElement.Escape(alias.Value);
+			}
 			AliasesComposer composer = new AliasesComposer(alases, this.profileName);
 			return composer.ReplaceAliases(stream);
 		}

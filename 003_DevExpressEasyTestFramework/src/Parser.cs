@@ -216,7 +216,7 @@ namespace DevExpress.EasyTest.Framework {
 		}
 		public static void Register(int communicationPort, Type type) {
 			System.Runtime.Remoting.Channels.BinaryServerFormatterSinkProvider serverProvider = new System.Runtime.Remoting.Channels.BinaryServerFormatterSinkProvider();
-			System.Runtime.Serialization.Formatters.TypeFilterLevel typeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
+			System.Runtime.Serialization.Formatters.TypeFilterLevel typeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low;
 			serverProvider.TypeFilterLevel = typeFilterLevel;
 			System.Collections.IDictionary properties = new System.Collections.Hashtable();
 			properties.Add("port", communicationPort);
@@ -389,7 +389,7 @@ namespace DevExpress.EasyTest.Framework {
 				string line = scriptLines[index].Line;
 				if(line.IndexOf(IfDefSignature) != -1) {
 					if(ifDefStarted) {
-						throw new ParserException("The nested #IfDef is not allowed", new PositionInScript(index));
+						throw new ParserException("The nested #IfDef is not allowed", scriptLines[index].Position);
 					}
 					index++;
 					ifDefCondition = line.Replace(IfDefSignature, "").Trim();
@@ -409,7 +409,7 @@ namespace DevExpress.EasyTest.Framework {
 						index = lastCommand.EndLineIndex + 1;
 					}
 					else {
-						throw new ParserException(m.Groups["ActionName"].ToString() + ": Unknown Command", new PositionInScript(index));
+						throw new ParserException(m.Groups["ActionName"].ToString() + ": Unknown Command", scriptLines[index].Position);
 					}
 				}
 				else {

@@ -69,8 +69,13 @@ namespace DevExpress.EasyTest.Framework{
             }
         }
         protected virtual void CloseApplication(string applicationName) {
-            if (applicationName != "")
-                GetCommonAdapter(applicationName).KillApplication(options.Applications[applicationName]);
+            if (applicationName != "") {
+                IEasyTest commonAdapter = GetCommonAdapter(applicationName);
+                commonAdapter.KillApplication(options.Applications[applicationName]);
+                // An adapter made only for this kill is not kept, so it is disposed here.
+                if (commonAdapter != adapter)
+                    commonAdapter.Dispose();
+            }
             // These debugger and error-report processes can hold a crashed application open, so
             // they are killed even when no application name is given.
             KillSeviceApp("DW20");

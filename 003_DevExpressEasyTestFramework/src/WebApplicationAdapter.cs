@@ -82,7 +82,8 @@ namespace DevExpress.EasyTest.Framework{
 		/// </summary>
 		private void KillWebDevWebServer() {
 			if(webDevWebServerProcess != null) {
-				webDevWebServerProcess.Kill();
+				if(!webDevWebServerProcess.HasExited)
+					webDevWebServerProcess.Kill();
 				webDevWebServerProcess.WaitForExit();
 				webDevWebServerProcess = null;
 				ClearTray();
@@ -229,6 +230,7 @@ namespace DevExpress.EasyTest.Framework{
             StreamWriter writer = new StreamWriter(stream, Encoding.Unicode);
             writer.Write(element.outerHTML);
             writer.Flush();
+            stream.Position = 0;
             return stream;
         }
         public string ApplicationViewExtension(){
@@ -272,14 +274,15 @@ namespace DevExpress.EasyTest.Framework{
 		public void WaitForBrowserResponse() {
 			Thread.Sleep(50);
 			bool repeat;
+			string[] content = new string[0];
 			do {
 				//pool html text
 				int browsersCount = webBrowsers.Count;
 				string[] oldcontent = new string[browsersCount];
-				string[] content = new string[browsersCount];
 				for(int i = 0; i < browsersCount; i++) {
-					oldcontent[i] = content[i];
+					oldcontent[i] = i < content.Length ? content[i] : null;
 				}
+				content = new string[browsersCount];
 
 				bool tryAgain = true;
 				while(tryAgain) {

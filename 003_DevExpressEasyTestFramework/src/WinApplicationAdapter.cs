@@ -24,7 +24,7 @@ namespace DevExpress.EasyTest.Framework{
                     string[] varValues = varValue.Split(';');
                     if (varValues != null && currentVariableValues != null && varValues.Length > currentVariableValues.Length) {
                         foreach (string v in varValues) {
-                            if (!(newVariables.IndexOf(v) != -1))
+                            if (Array.IndexOf(currentVariableValues, v) == -1)
                                 newVariables = newVariables + ";" + v;
                         }
                         mainProcess.StartInfo.EnvironmentVariables[knames] = newVariables;
@@ -57,8 +57,10 @@ namespace DevExpress.EasyTest.Framework{
             // Working directory is set only for rooted paths.
             if (Path.GetPathRoot(appName) != string.Empty)
                 mainProcess.StartInfo.WorkingDirectory = Path.GetDirectoryName(appName);
-            AddEnvironmentVariables(Registry.CurrentUser.OpenSubKey("Environment"));
-            AddEnvironmentVariables(Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Session Manager\Environment"));
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Environment"))
+                AddEnvironmentVariables(key);
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Session Manager\Environment"))
+                AddEnvironmentVariables(key);
             try {
                 mainProcess.Start();
             }

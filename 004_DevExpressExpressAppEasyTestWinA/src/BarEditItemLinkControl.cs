@@ -57,11 +57,12 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter {
         public void ShowEditor()
         {
             // The UI thread is asked to open the editor, and this worker pumps messages every 100
-            // ms until an active editor appears or the manager goes away.
+            // ms until an active editor appears, the manager goes away or the second has passed.
+            DateTime deadline = DateTime.Now.AddSeconds(1);
             Thread thread = new Thread(new ThreadStart(delegate()
             {
                 barEditItemLinkControl.Manager.Form.BeginInvoke(new BaseWinControl.InvokeNoParams(InternalShowEditor));
-                while (barEditItemLinkControl.Manager != null && barEditItemLinkControl.Manager.ActiveEditor == null)
+                while (barEditItemLinkControl.Manager != null && barEditItemLinkControl.Manager.ActiveEditor == null && DateTime.Now < deadline)
                 {
                     Application.DoEvents();
                     Thread.Sleep(100);

@@ -50,8 +50,7 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 		}
 		private string GetRowCellDisplayText(int row, int column)
 		{
-            // The cast assumes a string value; a cell of another type throws InvalidCastException.
-            return (string)dxTreeList.GetNodeByVisibleIndex(row).GetValue(column);
+            return Convert.ToString(dxTreeList.GetNodeByVisibleIndex(row).GetValue(column));
 		}
 		private void SelectCell(int row, int column)
 		{
@@ -122,11 +121,14 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 		}
 		public int GetTableRowCount()
 		{
-			// Every node is expanded first so the full count covers nested nodes as well as roots.
-			dxTreeList.ExpandAll();
-            TreeListOperationFullCount op = new TreeListOperationFullCount(dxTreeList.Nodes);
-            dxTreeList.NodesIterator.DoOperation(op);
-            return op.Count;
+			return (int)dxTreeList.Invoke(new Func<int>(delegate
+			{
+				// Every node is expanded first so the full count covers nested nodes as well as roots.
+				dxTreeList.ExpandAll();
+				TreeListOperationFullCount op = new TreeListOperationFullCount(dxTreeList.Nodes);
+				dxTreeList.NodesIterator.DoOperation(op);
+				return op.Count;
+			}));
 		}
 		public void ShowPopup()
 		{

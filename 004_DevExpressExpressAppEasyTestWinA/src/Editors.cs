@@ -811,7 +811,9 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 		}
 		protected override string Validate(string text)
 		{
-			return this.ValidateMaxLength(this.textEditControl.Properties.MaxLength, text);
+			// The read-only check of DXEditableControl comes first, as ValidateMaxLength skips it.
+			string result = base.Validate(text);
+			return result != string.Empty ? result : this.ValidateMaxLength(this.textEditControl.Properties.MaxLength, text);
 		}
 	}
 	internal class BarItemLinkControl : BaseWinControl

@@ -138,10 +138,10 @@ namespace WinApp {
             TreeList tree = new TreeList { Tag = "testtable=Categories", Location = new Point(480, 200), Size = new Size(260, 130) };
             tree.Columns.Add("Name");
             tree.Columns.Add("Products");
-            DevExpress.XtraTreeList.Nodes.TreeListNode hardware = tree.AppendNode(new object[] { "Hardware", "2" }, null);
-            tree.AppendNode(new object[] { "Disks", "1" }, hardware);
-            tree.AppendNode(new object[] { "Screens", "1" }, hardware);
-            tree.AppendNode(new object[] { "Software", "0" }, null);
+            DevExpress.XtraTreeList.Nodes.TreeListNode hardware = tree.AppendNode(new object[] { "Hardware", 2 }, null);
+            tree.AppendNode(new object[] { "Disks", 1 }, hardware);
+            tree.AppendNode(new object[] { "Screens", 1 }, hardware);
+            tree.AppendNode(new object[] { "Software", 0 }, null);
             Controls.Add(tree);
         }
     }

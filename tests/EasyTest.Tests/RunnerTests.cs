@@ -10,12 +10,13 @@ namespace EasyTest.Tests {
         const string Config = @"<?xml version='1.0' encoding='utf-8'?>
 <Options DefaultTimeout='2'>
   <Applications>
-    <Application Name='Win' FileName='[Folder]/app.exe' AdapterFileName='WinAdapter' CommunicationPort='4100' Arguments='[Data] [Shell]'/>
+    <Application Name='Win' FileName='[Folder]/app.exe' AdapterFileName='WinAdapter' CommunicationPort='4100' Arguments='[Data] [Shell] [Query]'/>
   </Applications>
   <Aliases>
     <Alias Name='Folder' Value='/opt/app'/>
     <Alias Name='Data' Value='%HKEY_CURRENT_USER\Software\EasyTestTests\Data%/orders'/>
     <Alias Name='Shell' Value='%EASYTEST_SHELL%'/>
+    <Alias Name='Query' Value='?user=Sam&amp;db=Orders'/>
     <Alias Name='Folder' Value='/opt/release' ProfileName='Release'/>
   </Aliases>
   <TestDatabases>
@@ -33,7 +34,7 @@ namespace EasyTest.Tests {
             Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\EasyTestTests").SetValue("Data", "/srv");
             Environment.SetEnvironmentVariable("EASYTEST_SHELL", "bash");
             Options options = Load("Release");
-            Assert.Equal("/srv/orders bash", options.Applications["Win"].GetParamValue("Arguments"));
+            Assert.Equal("/srv/orders bash ?user=Sam&db=Orders", options.Applications["Win"].GetParamValue("Arguments"));
             Assert.Equal("Release", options.ProfileName);
             Assert.Equal(2, options.DefaultTimeout);
             TestApplication application = options.Applications["Win"];

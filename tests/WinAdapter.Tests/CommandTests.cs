@@ -42,8 +42,15 @@ namespace WinAdapter.Tests {
                     "*SelectRecord Orders\n Customer = Bob\n*CheckFieldValues\n Status = Opened order 2\n" +
                     "*FillRecord Orders\n Number = 3\n Customer = Dan\n Amount = 80\n*CheckTable Orders\n Columns = Customer, Amount\n Row3 = Dan, 80\n" +
                     "*SelectRecord Orders\n Number = 1\n Action = Mark Paid\n*CheckTable Orders\n Columns = Number, Paid\n Row1 = 1, True\n Row2 = 2, False\n" +
-                    "*ActionVisible Orders.Mark Paid\n!ActionAvailable Orders.Cancel Order\n" +
-                    "*CheckTable Categories\n Columns = Name, Products\n Row = Screens, 1\n Row4 = Software, 0\n");
+                    "*ActionVisible Orders.Mark Paid\n!ActionAvailable Orders.Cancel Order\n");
+                // The tree list is reached on its own thread only: a touch from the command's thread throws.
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try {
+                    app.Run("*CheckTable Categories\n Columns = Name, Products\n Row = Screens, 1\n Row4 = Software, 0\n");
+                }
+                finally {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
                 app.Run("*SetTableSelection Orders\n Columns = Customer\n Row = Ann\n Row = Dan\n*CheckTableSelection Orders\n Columns = Customer\n Row = Ann\n Row = Dan\n");
                 TestException unselected = Assert.Throws<TestException>(() => app.Run("*CheckTableSelection Orders\n Columns = Customer\n Row = Bob\n"));
                 Assert.Equal("The row [\"Bob\"] is not selected", unselected.Message);
@@ -64,6 +71,19 @@ namespace WinAdapter.Tests {
                 Assert.StartsWith("Specified row was not found in the table:\n'Zed'", missing.Message);
                 Assert.Throws<CommandException>(() => app.Run("*SelectRecord Orders\n Weight = 1\n"));
                 Assert.Throws<CommandException>(() => app.Run("*SelectRecord Orders\n Customer = Ann\n Action = Cancel Order\n"));
+                // An edit item of a popup menu has no bar to open its editor on: the wait for it ends.
+                DevExpress.XtraGrid.GridControl grid = (DevExpress.XtraGrid.GridControl)app.Adapter.FindControl(testTagTypes.Table, "Orders");
+                app.Invoke(delegate {
+                    DevExpress.XtraBars.BarManager manager = (DevExpress.XtraBars.BarManager)grid.MenuManager;
+                    manager.GetPopupContextMenu(grid).ItemLinks.Add(new DevExpress.XtraBars.BarEditItem(manager, new DevExpress.XtraEditors.Repository.RepositoryItemTextEdit()) { Caption = "Rate" });
+                    return null;
+                });
+                int threads = System.Diagnostics.Process.GetCurrentProcess().Threads.Count;
+                for(int i = 0; i < 2; i++) {
+                    Assert.Throws<WarningException>(() => app.Run("*SelectRecord Orders\n Customer = Ann\n Action = Rate\n"));
+                    System.Threading.Thread.Sleep(1500);
+                }
+                Assert.True(System.Diagnostics.Process.GetCurrentProcess().Threads.Count <= threads + 1, "The waits for the editor go on");
             }
         }
 
@@ -85,6 +105,9 @@ namespace WinAdapter.Tests {
                 Assert.Equal(", line 3", disabled.PositionInScript.ToString());
                 Assert.Throws<CommandException>(() => app.Run("*FillForm\n Code = B-2\n"));
                 app.Run("!FillForm\n Code = B-2\n*CheckFieldValues\n Code = A-1\n");
+                DevExpress.XtraBars.BarItemLink find = (DevExpress.XtraBars.BarItemLink)app.Adapter.FindControl(testTagTypes.Action, "Find");
+                app.Invoke(delegate { ((DevExpress.XtraBars.BarEditItem)find.Item).Edit.ReadOnly = true; return null; });
+                app.Run("!FillForm\n Find = Bob\n*CheckFieldValues\n Find = ''\n");
                 Assert.Throws<CommandException>(() => app.Run("!FillForm\n Customer = Ann\n"));
                 Assert.Throws<CommandException>(() => app.Run("*FillForm\n Comment = This text is longer than twenty\n"));
                 app.Invoke(delegate { app.Form.Controls.Add(new TextBox { Tag = "testfield=Customer" }); return null; });

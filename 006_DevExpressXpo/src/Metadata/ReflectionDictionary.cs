@@ -74,10 +74,13 @@ namespace DevExpress.Xpo.Metadata {
 		public override ICollection Classes {
 			get {
 				ArrayList res = new ArrayList();
-				// The name table also holds NoTypeFound markers, which are filtered out here.
-				foreach(DictionaryEntry de in classesByName) {
-					if(de.Value is XPClassInfo)
-						res.Add(de.Value);
+				// The name table also holds NoTypeFound markers, which are filtered out here. The lock
+				// keeps a query that adds a marker from changing the table while it is read.
+				lock(this) {
+					foreach(DictionaryEntry de in classesByName) {
+						if(de.Value is XPClassInfo)
+							res.Add(de.Value);
+					}
 				}
 				return res;
 			}
