@@ -281,8 +281,8 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 		/// </summary>
 		protected void SetText(string text)
 		{
-			string text2 = this.Validate(text);
-			if (text2 == string.Empty)
+			string error = this.Validate(text);
+			if (error == string.Empty)
 			{
 				if (this.Text != text)
 				{
@@ -292,7 +292,7 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 			}
 			else
 			{
-				throw new AdapterOperationException(string.Format("It is impossible to set field value in control '{0}'. {1}", this.Name, text2));
+				throw new AdapterOperationException(string.Format("It is impossible to set field value in control '{0}'. {1}", this.Name, error));
 			}
 		}
 		protected string GetText()
@@ -451,27 +451,27 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 		public static extern uint SendMessage(IntPtr hWnd, uint Msg, uint wParam, IntPtr lParam);
 		private void SelectFile(object text)
 		{
-			IntPtr intPtr = IntPtr.Zero;
-			IntPtr intPtr2 = IntPtr.Zero;
-			IntPtr intPtr3 = IntPtr.Zero;
-			IntPtr intPtr4 = IntPtr.Zero;
+			IntPtr dialog = IntPtr.Zero;
+			IntPtr comboBoxEx = IntPtr.Zero;
+			IntPtr comboBox = IntPtr.Zero;
+			IntPtr edit = IntPtr.Zero;
 			// This loop polls every 100 ms until the whole chain of windows exists: dialog, then
 			// ComboBoxEx32, then ComboBox, then Edit. It has no exit of its own; the caller stops
 			// it by aborting the thread after its join timeout.
 			while (true)
 			{
 				System.Threading.Thread.Sleep(100);
-				intPtr = FileAttachmentEditControl.FindWindow("#32770", "Open");
-				if (intPtr != IntPtr.Zero)
+				dialog = FileAttachmentEditControl.FindWindow("#32770", "Open");
+				if (dialog != IntPtr.Zero)
 				{
-					intPtr2 = FileAttachmentEditControl.FindWindowEx(intPtr, 0u, "ComboBoxEx32", null);
-					if (intPtr2 != IntPtr.Zero)
+					comboBoxEx = FileAttachmentEditControl.FindWindowEx(dialog, 0u, "ComboBoxEx32", null);
+					if (comboBoxEx != IntPtr.Zero)
 					{
-						intPtr3 = FileAttachmentEditControl.FindWindowEx(intPtr2, 0u, "ComboBox", null);
-						if (intPtr3 != IntPtr.Zero)
+						comboBox = FileAttachmentEditControl.FindWindowEx(comboBoxEx, 0u, "ComboBox", null);
+						if (comboBox != IntPtr.Zero)
 						{
-							intPtr4 = FileAttachmentEditControl.FindWindowEx(intPtr3, 0u, "Edit", null);
-							if (intPtr4 != IntPtr.Zero)
+							edit = FileAttachmentEditControl.FindWindowEx(comboBox, 0u, "Edit", null);
+							if (edit != IntPtr.Zero)
 							{
 								break;
 							}
@@ -485,14 +485,14 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 			// The file name is sent to the innermost edit box found above, then the dialog is sent
 			// a message that names the located "&Open" button as its source. The message only goes
 			// out after the one-second pause below.
-			FileAttachmentEditControl.SendMessage(intPtr4, 12u, 0u, (string)text);
-			IntPtr intPtr5 = FileAttachmentEditControl.FindWindowEx(intPtr, 0u, "Button", "&Open");
-			uint num = 0u;
-			// The high word of the value is zero and the low word is 1, so num ends as 1 (0 << 16
+			FileAttachmentEditControl.SendMessage(edit, 12u, 0u, (string)text);
+			IntPtr openButton = FileAttachmentEditControl.FindWindowEx(dialog, 0u, "Button", "&Open");
+			uint wParam = 0u;
+			// The high word of the value is zero and the low word is 1, so wParam ends as 1 (0 << 16
 			// = 0, plus 1).
-			num <<= 16;
-			num += 1u;
-			FileAttachmentEditControl.SendMessage(intPtr, 273u, num, intPtr5);
+			wParam <<= 16;
+			wParam += 1u;
+			FileAttachmentEditControl.SendMessage(dialog, 273u, wParam, openButton);
 		}
 		protected override void InternalSetText(string text)
 		{
@@ -530,12 +530,11 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 		}
 		private object GetLookupObject(string text)
 		{
-			object result = null;
 			if (this.lookUpEdit.Properties.DataSource != null)
 			{
 				return this.lookUpEdit.Properties.GetKeyValueByDisplayText(text);
 			}
-			return result;
+			return null;
 		}
 		private void ShowPopup()
 		{
@@ -561,8 +560,7 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 			// display, to show what values were available.
 			if (this.isNull(lookupObject))
 			{
-				string str = string.Empty;
-				str = string.Format(" Objects display member: \"{0}\".", this.lookUpEdit.Properties.DisplayMember);
+				string str = string.Format(" Objects display member: \"{0}\".", this.lookUpEdit.Properties.DisplayMember);
 				if (this.lookUpEdit.Properties.DataSource == null)
 				{
 					str += "\r\nThe DataSource is null";
@@ -593,16 +591,16 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 					}
 					else
 					{
-						FieldInfo field2 = typeof(RepositoryItemLookUpEdit).GetField("displayValues", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField);
-						if (field2 == null)
+						FieldInfo displayValuesField = typeof(RepositoryItemLookUpEdit).GetField("displayValues", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField);
+						if (displayValuesField == null)
 						{
 							str += "It is impossible to retrieve the drop down list items";
 						}
 						else
 						{
-							foreach (string text2 in ((Hashtable)field2.GetValue(this.lookUpEdit.Properties)).Values)
+							foreach (string displayValue in ((Hashtable)displayValuesField.GetValue(this.lookUpEdit.Properties)).Values)
 							{
-								str = str + "'" + ((text2 == null) ? "null" : text2) + "', \r\n";
+								str = str + "'" + ((displayValue == null) ? "null" : displayValue) + "', \r\n";
 							}
 						}
 					}
@@ -783,20 +781,20 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
 			// already examined, one per line.
 			if (this.comboBoxControl.Properties.TextEditStyle != TextEditStyles.Standard)
 			{
-				bool flag = false;
-				string text2 = "";
+				bool found = false;
+				string items = "";
 				foreach (object current in this.comboBoxControl.Properties.Items)
 				{
 					if (current.ToString() == text)
 					{
-						flag = true;
+						found = true;
 						break;
 					}
-					text2 = text2 + '\n' + current.ToString();
+					items = items + '\n' + current.ToString();
 				}
-				if (!flag)
+				if (!found)
 				{
-					return string.Format("Requested value {0} was not found among the available items: {1}", text, text2);
+					return string.Format("Requested value {0} was not found among the available items: {1}", text, items);
 				}
 			}
 			return base.Validate(text);
