@@ -84,7 +84,7 @@ namespace DevExpress.EasyTest.Framework {
                     throw new AdapterOperationException(string.Format("The '{0}' column was not found. Checked columns: {1}", caption, table.GetColumnsCaptions()));
                 }
                 string trace = "";
-                string expecttedValue = cellValues[selectedValueIndex];
+                string expectedValue = cellValues[selectedValueIndex];
                 selectedValueIndex++;
                 // The index is reset for every column, so a match in an earlier column cannot hide
                 // a miss in this one.
@@ -94,7 +94,7 @@ namespace DevExpress.EasyTest.Framework {
                     // Collects every checked cell, for example "'a','b'", so the failure message
                     // can list what was actually in the column.
                     trace += "'" + cellValue + "',";
-                    if (cellValue == expecttedValue) {
+                    if (cellValue == expectedValue) {
                         table.SelectRow(rowindex);
                         selectedRowIndex = rowindex;
                         selectedColumnIndex = columnIndex;
@@ -103,7 +103,7 @@ namespace DevExpress.EasyTest.Framework {
                 }
                 if (selectedRowIndex == -1) {
                     throw new AdapterOperationException(string.Format("The cell with the '{0}' value was not found. Checked values: {1}", 
-						expecttedValue, trace.TrimEnd(',')));
+						expectedValue, trace.TrimEnd(',')));
                 }
             }
             if (execDefaultAction) {
@@ -179,8 +179,8 @@ namespace DevExpress.EasyTest.Framework {
                 // The existence check comes first, so a missing action reports false instead of
                 // creating a control for it.
                 if (IsControlExists(testTagTypes.Action, actionName)) {
-                    BaseControl h = this.CreateControl(testTagTypes.Action, actionName);
-                    return h.Enabled;
+                    BaseControl action = this.CreateControl(testTagTypes.Action, actionName);
+                    return action.Enabled;
                 }
                 else
                     return false;

@@ -413,23 +413,23 @@ namespace DevExpress.EasyTest.Framework {
                         // numbered rows by their 1-based number.
                         throw new TestException(string.Format("Columns count differs from values count in row {0}.", rowNumber == -1 ? i : rowNumber + 1));
                     }
-                    bool isFouund = false;
+                    bool isFound = false;
                     // The trace is reset for every expected row, so a failure lists only the rows
                     // checked for that row.
                     searchTrace = string.Empty;
                     if (rowNumber != -1) {
-                        isFouund = InternalProcessRow(columnIndexes, cellValues, rowNumber);
+                        isFound = InternalProcessRow(columnIndexes, cellValues, rowNumber);
                     }
                     else {
-                        isFouund = IsRowFound(columnIndexes, cellValues, tableRowCount);
+                        isFound = IsRowFound(columnIndexes, cellValues, tableRowCount);
                     }
                     if (Parameters[i].IsEqual) {
-                        if (!isFouund) {
+                        if (!isFound) {
                             throw new TestException("Specified row was not found in the table:\n" + currentRowString + "\nChecked rows:\n" + searchTrace.TrimEnd(new char[] { '\n' }));
                         }
                     }
                     else {
-                        if (isFouund) {
+                        if (isFound) {
                             throw new TestException("Specified row was found in the table:\n" + currentRowString);
                         }
                     }

@@ -71,14 +71,14 @@ namespace DevExpress.EasyTest.Framework {
 		}
 		public TestApplication() {
 		}
-		public TestApplication(string appName, string fileName, string agrumentsOrUrl, string adapterFileName)
+		public TestApplication(string appName, string fileName, string argumentsOrUrl, string adapterFileName)
 			: this() {
 			Name = appName;
 			attributes = new StringDictionary();
 			attributes["FileName"] = fileName;
 			attributes["PhysicalPath"] = fileName;
-			attributes["Arguments"] = agrumentsOrUrl;
-			attributes["Url"] = agrumentsOrUrl;
+			attributes["Arguments"] = argumentsOrUrl;
+			attributes["Url"] = argumentsOrUrl;
 			this.AdapterFileName = adapterFileName;
 		}
 		public string GetParamValue(string name) {

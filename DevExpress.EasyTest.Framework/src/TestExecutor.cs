@@ -22,7 +22,7 @@ namespace DevExpress.EasyTest.Framework{
         /// Kill failures are swallowed, so a process that exits between lookup and kill does not
         /// stop cleanup.
         /// </summary>
-        static void KillSeviceApp(string appName) {
+        static void KillServiceApp(string appName) {
             Process[] p = Process.GetProcessesByName(appName);
             foreach (Process proc in p) {
                 try {
@@ -78,9 +78,9 @@ namespace DevExpress.EasyTest.Framework{
             }
             // These debugger and error-report processes can hold a crashed application open, so
             // they are killed even when no application name is given.
-            KillSeviceApp("DW20");
-            KillSeviceApp("vs7jit");
-            KillSeviceApp("vsjitdebugger");
+            KillServiceApp("DW20");
+            KillServiceApp("vs7jit");
+            KillServiceApp("vsjitdebugger");
         }
         /// <summary>
         /// Snapshot runs on its own thread and is waited on for at most 10 seconds, so a hung

@@ -16,9 +16,9 @@ namespace DevExpress.EasyTest.Framework{
         /// </summary>
         void AddEnvironmentVariables(RegistryKey registryKey) {
 				//Add its key/values to the Dictionary.
-			foreach (string knames in registryKey.GetValueNames()) {
-                string newVariables = mainProcess.StartInfo.EnvironmentVariables[knames];
-                string varValue = registryKey.GetValue(knames).ToString();
+			foreach (string valueName in registryKey.GetValueNames()) {
+                string newVariables = mainProcess.StartInfo.EnvironmentVariables[valueName];
+                string varValue = registryKey.GetValue(valueName).ToString();
                 if (newVariables != null && newVariables != String.Empty) {
                     string[] currentVariableValues = newVariables.Split(';');
                     string[] varValues = varValue.Split(';');
@@ -27,10 +27,10 @@ namespace DevExpress.EasyTest.Framework{
                             if (Array.IndexOf(currentVariableValues, v) == -1)
                                 newVariables = newVariables + ";" + v;
                         }
-                        mainProcess.StartInfo.EnvironmentVariables[knames] = newVariables;
+                        mainProcess.StartInfo.EnvironmentVariables[valueName] = newVariables;
                     }
                 }else
-                    mainProcess.StartInfo.EnvironmentVariables[knames] = varValue;
+                    mainProcess.StartInfo.EnvironmentVariables[valueName] = varValue;
 			}
         }
         void StopService(string serviceName) {

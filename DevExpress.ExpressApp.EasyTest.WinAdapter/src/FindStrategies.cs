@@ -31,11 +31,11 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
     public class BarItemFindStrategy : FindStrategy
     {
         private string caption;
-        private string tag1;
+        private string tag;
         public override List<object> GetCompatibleControls(BarItemLink link)
         {
             List<object> res = base.GetCompatibleControls(link);
-            // A non-string tag is treated as empty, so a null tag1 never matches it.
+            // A non-string item tag is treated as empty, so a null searched tag never matches it.
             string barItemTag = link.Item.Tag is string ? (string)link.Item.Tag : "";
             string currentCaption = BaseEasyTestCommandAdapter.GetDisplayCaption(link.DisplayCaption);
             bool compareByCaption = String.Compare(currentCaption, caption) == 0;
@@ -43,13 +43,13 @@ namespace DevExpress.ExpressApp.EasyTest.WinAdapter
             // Only items visible at runtime match; among those a caption, item name or tag match
             // is enough.
             if (link.Item.Visibility == BarItemVisibility.Always || link.Item.Visibility == BarItemVisibility.OnlyInRuntime)
-                if (compareByCaption || compareByName || String.Compare(tag1, barItemTag) == 0)
+                if (compareByCaption || compareByName || String.Compare(tag, barItemTag) == 0)
                     res.Add(link);
             return res;
         }
-        public BarItemFindStrategy(string caption, string tag1) {
+        public BarItemFindStrategy(string caption, string tag) {
             this.caption = caption;
-            this.tag1 = tag1;
+            this.tag = tag;
         }
         public override EasyTestException CreateDublicateException() {
             // The method is typed to return an exception but always throws it.

@@ -43,9 +43,9 @@ namespace DevExpress.Xpo.Metadata {
 				foreach(Type t in a.GetTypes()) {
 					// Types are re-fetched through the designer host so metadata is built for the
 					// host's copy of each type, not the one loaded here.
-					Type thostType = host.GetType(t.FullName);
-					if(thostType != null) {
-						QueryClassInfo(thostType);
+					Type hostType = host.GetType(t.FullName);
+					if(hostType != null) {
+						QueryClassInfo(hostType);
 					}
 				}
 			}
