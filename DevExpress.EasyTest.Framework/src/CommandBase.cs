@@ -45,7 +45,7 @@ namespace DevExpress.EasyTest.Framework {
             string s = "*!#";    
             int index = 0;
             foreach (PrefixType p in new PrefixType[] { PrefixType.Command, PrefixType.Exceptional, PrefixType.Precondition }) {
-                if (((int)p & (int)PrefixTypes) > 0 && Prefix == s[index]) {
+                if ((p & PrefixTypes) > 0 && Prefix == s[index]) {
                     return true;
                 }
                 index++;

@@ -179,8 +179,8 @@ namespace DevExpress.EasyTest.Framework {
 	public class BaseRemotingRegistration {
 		static bool IsChannelRegistered(System.Runtime.Remoting.Channels.IChannel channel) {
 			System.Runtime.Remoting.Channels.IChannel[] channels = System.Runtime.Remoting.Channels.ChannelServices.RegisteredChannels;
-			foreach(System.Runtime.Remoting.Channels.IChannel currenChannel in channels) {
-				if(currenChannel.ChannelName == channel.ChannelName) {
+			foreach(System.Runtime.Remoting.Channels.IChannel currentChannel in channels) {
+				if(currentChannel.ChannelName == channel.ChannelName) {
 					return true;
 				}
 			}
@@ -216,8 +216,7 @@ namespace DevExpress.EasyTest.Framework {
 		}
 		public static void Register(int communicationPort, Type type) {
 			System.Runtime.Remoting.Channels.BinaryServerFormatterSinkProvider serverProvider = new System.Runtime.Remoting.Channels.BinaryServerFormatterSinkProvider();
-			System.Runtime.Serialization.Formatters.TypeFilterLevel typeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low;
-			serverProvider.TypeFilterLevel = typeFilterLevel;
+			serverProvider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low;
 			System.Collections.IDictionary properties = new System.Collections.Hashtable();
 			properties.Add("port", communicationPort);
 			RegisterChannel(new System.Runtime.Remoting.Channels.Tcp.TcpChannel(properties, null, serverProvider));
@@ -330,8 +329,8 @@ namespace DevExpress.EasyTest.Framework {
 				line = sr.ReadLine();
 				line = line.TrimEnd();
 				if(line.StartsWith("#IncludeFile")) {
-					int sdvig = line.IndexOf(" ");
-					string fName = line.Remove(0, sdvig + 1).Trim();
+					int spaceIndex = line.IndexOf(" ");
+					string fName = line.Remove(0, spaceIndex + 1).Trim();
 					if(!File.Exists(fName)) {
 						if(File.Exists(testParameters.ScriptsPath + "\\" + fName)) {
 							fName = testParameters.ScriptsPath + "\\" + fName;

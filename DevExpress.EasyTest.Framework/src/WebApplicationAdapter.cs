@@ -125,8 +125,7 @@ namespace DevExpress.EasyTest.Framework{
 			}
 			if(iconHandle != 0) {
 				const int WM_MOUSEMOVE = 512; //It's 0x200.  The same as hex.
-				RECT rect;
-				rect = new RECT();
+				RECT rect = new RECT();
 				GetWindowRect(iconHandle, ref rect);
 				for(int x = rect.left; x < rect.right; x += 4) {
 					// lParam packs y in the high word and x in the low word; y is half the height,
@@ -138,12 +137,12 @@ namespace DevExpress.EasyTest.Framework{
 
 
 		private void RunWebDevWebServer(string physicalPath, string port) {
-			string systemDirectoryArray = System.Environment.SystemDirectory;
+			string systemDirectory = System.Environment.SystemDirectory;
 			// Takes the text before "SYSTEM" in the system folder, e.g. C:\WINDOWS\system32 gives
 			// C:\WINDOWS\.
-			string driver = systemDirectoryArray.Substring(0, systemDirectoryArray.ToUpper().IndexOf("SYSTEM"));
+			string windowsDirectory = systemDirectory.Substring(0, systemDirectory.ToUpper().IndexOf("SYSTEM"));
 			string curVer  = System.Environment.Version.ToString(3);
-			string webDevWebServerPath = driver + @"Microsoft.NET\Framework\v" + curVer + @"\WebDev.WebServer.exe";
+			string webDevWebServerPath = windowsDirectory + @"Microsoft.NET\Framework\v" + curVer + @"\WebDev.WebServer.exe";
 			KillWebDevWebServer();
 			webDevWebServerProcess = new Process();
 			physicalPath = physicalPath.Trim();
@@ -167,9 +166,9 @@ namespace DevExpress.EasyTest.Framework{
             // ignored.
             foreach (int h in webBrowsers.Handles) {
                 try {
-                    IntPtr WindowID = new IntPtr(-1);
-                    GetWindowThreadProcessId(h, ref WindowID);
-                    Process p = Process.GetProcessById((int)WindowID);
+                    IntPtr processId = new IntPtr(-1);
+                    GetWindowThreadProcessId(h, ref processId);
+                    Process p = Process.GetProcessById((int)processId);
                     if (p != null)
                         p.Kill();
                     Thread.Sleep(1);
@@ -221,7 +220,7 @@ namespace DevExpress.EasyTest.Framework{
         public IHTMLDocument2 GetDocument(int index) {
             // Throws when the page is not an HTML document.
             if (!(WebBrowsers[index].Document is HTMLDocumentClass))
-                throw new AdapterException("It's impossible to create document class for browser object (actual class name " + ((object)WebBrowsers[index].Document).ToString() + ")");
+                throw new AdapterException("It's impossible to create document class for browser object (actual class name " + WebBrowsers[index].Document.ToString() + ")");
             return (IHTMLDocument2)WebBrowsers[index].Document;
         }
         public Stream ApplicationViewStream() {

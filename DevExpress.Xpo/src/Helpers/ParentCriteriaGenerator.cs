@@ -16,12 +16,12 @@ namespace DevExpress.Xpo.Helpers {
 			return theOperand;
 		}
 		object IClientCriteriaVisitor.Visit(AggregateOperand theOperand) {
-			return new AggregateOperand(theOperand.CollectionProperty, (CriteriaOperator)Process(theOperand.AggregatedExpression), theOperand.AggregateType, (CriteriaOperator)Process(theOperand.Condition));
+			return new AggregateOperand(theOperand.CollectionProperty, Process(theOperand.AggregatedExpression), theOperand.AggregateType, Process(theOperand.Condition));
 		}
 		object ICriteriaVisitor.Visit(FunctionOperator theOperator) {
 			FunctionOperator res = new FunctionOperator(theOperator.OperatorType);
 			foreach(CriteriaOperator o in theOperator.Operands) {
-				res.Operands.Add((CriteriaOperator)Process(o));
+				res.Operands.Add(Process(o));
 			}
 			return res;
 		}
@@ -45,12 +45,12 @@ namespace DevExpress.Xpo.Helpers {
 			InOperator res = new InOperator();
 			res.LeftOperand = Process(theOperator.LeftOperand);
 			foreach(CriteriaOperator op in theOperator.Operands) {
-				res.Operands.Add((CriteriaOperator)Process(op));
+				res.Operands.Add(Process(op));
 			}
 			return res;
 		}
 		object ICriteriaVisitor.Visit(UnaryOperator theOperator) {
-			return new UnaryOperator(theOperator.OperatorType, (CriteriaOperator)Process(theOperator.Operand));
+			return new UnaryOperator(theOperator.OperatorType, Process(theOperator.Operand));
 		}
 		object ICriteriaVisitor.Visit(BinaryOperator theOperator) {
 			return new BinaryOperator(Process(theOperator.LeftOperand), Process(theOperator.RightOperand), theOperator.OperatorType);
